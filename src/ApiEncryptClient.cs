@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json;
 using Torvoza.Kingshop.Api.Interface;
 using vipapis.marketplace.delivery;
 using Osp.Sdk.Context;
@@ -398,6 +401,13 @@ namespace Torvoza.Kingshop.Api.VIPMarketPlaceSafe
             strRequest = string.Empty;
             try
             {
+                strRequest = JsonSerializer.Serialize(new { data_type = data_type, data = new[] { paramKeyValues } });
+                using (HttpClient httpClient = new HttpClient())
+                {
+                    HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, apiInfo.ApiUrl);
+                    request.Content = new StringContent(strRequest, Encoding.UTF8, "application/json");
+                    httpClient.Send(request).EnsureSuccessStatusCode();
+                }
             }
             catch (Exception ex)
             {

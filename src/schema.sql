@@ -1,0 +1,11 @@
+CREATE TABLE IF NOT EXISTS KS2_ApiInfo (
+    KSCustomer_ID TEXT PRIMARY KEY,
+    AppKey TEXT,
+    SellerNo TEXT,
+    ApiUrl TEXT
+);
+
+CREATE TABLE IF NOT EXISTS KS2_SafeLog (
+    ID INTEGER PRIMARY KEY,
+    SendJson TEXT
+);
