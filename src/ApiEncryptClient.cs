@@ -160,7 +160,7 @@ namespace Torvoza.Kingshop.Api.VIPMarketPlaceSafe
                             }
 
                             //发送时，剔除用作检索的关键字
-                            List<DecryptItem> decryptList = decryptItems.FindAll(c => Convert.ToInt16(c.GetState()) == 0);
+                            List<DecryptItem> decryptList = decryptItems.FindAll(c => c.GetState() == 0);
                             if (decryptList.Count > 0)
                             {
                                 foreach (DecryptItem decryptItem1 in decryptList)
@@ -372,8 +372,7 @@ namespace Torvoza.Kingshop.Api.VIPMarketPlaceSafe
         {
             if (isEncryptData(encryptCode))
             {
-                string[] arryEncrypt = new string[1] { "##" };
-                string[] sArray = encryptCode.Split(arryEncrypt, StringSplitOptions.RemoveEmptyEntries);
+                string[] sArray = encryptCode.Split("##", StringSplitOptions.RemoveEmptyEntries);
                 if (sArray.Length > 1)
                 {
                     return sArray[1];
@@ -422,7 +421,7 @@ namespace Torvoza.Kingshop.Api.VIPMarketPlaceSafe
         /// <returns></returns>
         public static long ConvertTimeStamp(DateTime time)
         {
-            return (long)Convert.ToInt64((time.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, 0)).TotalSeconds);
+            return Convert.ToInt64((time.ToUniversalTime() - DateTime.UnixEpoch).TotalSeconds);
         }
     }
 
