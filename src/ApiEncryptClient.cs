@@ -11,7 +11,7 @@ namespace Torvoza.Kingshop.Api.VIPMarketPlaceSafe
 {
     public class ApiEncryptClient
     {
-        private Osp.Sdk.Context.InvocationContext instance;
+        private InvocationContext instance;
         public ApiInfo apiInfo;
 
         //唯品会批量加解密服务地址
@@ -45,7 +45,7 @@ namespace Torvoza.Kingshop.Api.VIPMarketPlaceSafe
             }
 
             #region vipshop
-            instance = Osp.Sdk.Context.Factory.GetInstance();
+            instance = Factory.GetInstance();
             instance.SetAppKey(VIPMarketPlaceAppKey);
             instance.SetAppSecret(VIPMarketPlaceAppSecret);
             instance.SetAppURL(VIPMarketPlaceServiceUrl);
@@ -58,7 +58,7 @@ namespace Torvoza.Kingshop.Api.VIPMarketPlaceSafe
             if (instance == null)
             {
                 #region vipshop
-                instance = Osp.Sdk.Context.Factory.GetInstance();
+                instance = Factory.GetInstance();
                 #endregion
             }
             #region vipshop

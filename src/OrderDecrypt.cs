@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Torvoza.Kingshop.Api.VIPMarketPlaceSafe;
 
 namespace Torvoza.Kingshop.Api.VIPMarketPlaceSafe
 {

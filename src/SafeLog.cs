@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Torvoza.Kingshop.Api.Common;
 using Torvoza.Kingshop.Api.Interface;
 using Torvoza.Kingshop.Dal.Safe;
-using Torvoza.Kingshop.Api.VIPMarketPlaceSafe;
 
 namespace Torvoza.Kingshop.Api.VIPMarketPlaceSafe
 {
